@@ -16,11 +16,6 @@ namespace UnitedUI
             Display(speed.ToString());
         }
 
-        protected override string ToData(string entry)
-        {
-            return ushort.TryParse(entry, out ushort speed) ? speed.ToString("X4") : null;
-        }
-
         protected override void OnLoad(System.EventArgs e)
         {
             Define.FrmChangeI2cSpeed = this;

@@ -16,11 +16,6 @@ namespace UnitedUI
             Display(interval.ToString());
         }
 
-        protected override string ToData(string entry)
-        {
-            return ushort.TryParse(entry, out ushort interval) ? interval.ToString("X4") : null;
-        }
-
         protected override void OnLoad(System.EventArgs e)
         {
             Define.T_FrmChangeMonInterval = this;

@@ -27,9 +27,13 @@ namespace UnitedUI
         }
 
         /// <summary>
-        /// The entry as the jig takes it, or null when it is no valid value.
+        /// The entry as the jig takes it, or null when it is no valid value: here a decimal
+        /// 16-bit value as four hex digits.
         /// </summary>
-        protected abstract string ToData(string entry);
+        protected virtual string ToData(string entry)
+        {
+            return ushort.TryParse(entry, out ushort value) ? value.ToString("X4") : null;
+        }
 
         /// <summary>
         /// Shows the jig's value.
