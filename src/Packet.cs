@@ -119,7 +119,7 @@ namespace UnitedUI
         {
             get { return m_sTouch; }
         }
-        private string[] m_asMfmData = new string[9];
+        private string[] m_asMfmData = new string[Define.MAX_CH_CNT];
         public string[] VerifyResult { get; } = new string[3];
         public int MfmNo
         {
@@ -250,7 +250,7 @@ namespace UnitedUI
 
                             // Nine fixed-width 8-character fields follow the 2-character number,
                             // so the data must hold at least 74 characters.
-                            for (int i = 0; i < 9; i++)
+                            for (int i = 0; i < Define.MAX_CH_CNT; i++)
                             {
                                 m_asMfmData[i] = m_sData.Substring(2 + (i * 8), 8);
                             }
