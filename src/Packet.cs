@@ -406,7 +406,7 @@ namespace UnitedUI
             kind = (Kinds)args[0];
             // ElementAt takes the index from the enum value, so Kinds.None (-1) throws; a
             // Dictionary does not guarantee its order, and the lookup relies on insertion order.
-            sHead = m_dicPacket.ElementAt((int)(args[0])).Key;
+            sHead = m_dicPacket.ElementAt((int)kind).Key;
 
             switch (kind)
             {
