@@ -236,7 +236,7 @@ namespace UnitedUI
                     case Kinds.RegMonPercentOneCh:
                         {
                             // The first 4 characters are the channel and the next 6 are the
-                            // percent value, so data "000112.345" (invented) splits into "0001"
+                            // percent value, so data "000112.345" splits into "0001"
                             // and "12.345".
                             m_sChStr = m_sData.Substring(0, 4);
                             m_sPercent = m_sData.Substring(4, 6);

@@ -10,7 +10,7 @@ using Xunit;
 namespace UnitedUI.Tests
 {
     /// <summary>
-    /// The jobs through the link to the jig stand-in (stubs/with-jig) and the program's windows.
+    /// The program driven through its windows and the link to the jig stand-in (stubs/with-jig).
     /// </summary>
     public class JigTests
     {
