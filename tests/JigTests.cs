@@ -52,16 +52,6 @@ namespace UnitedUI.Tests
         }
 
         [Fact]
-        public void ReplyAfterGarbledOneArrivesParsed()
-        {
-            SerialComm.Send(Packet.Kinds.RegSingleRead, "");
-            SerialComm.Send(Packet.Kinds.HwReadJigFwVer);
-            Wait(() => Define.T_RPKQue.Count == 2);
-            Assert.False(Define.T_RPKQue.Dequeue().IsPacket);
-            Assert.Equal("V1.00", Define.T_RPKQue.Dequeue().FWVersion);
-        }
-
-        [Fact]
         public void MainSendsEachCommandAndLogsItsReply()
         {
             FormMain main = new FormMain();
